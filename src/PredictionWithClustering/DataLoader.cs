@@ -9,7 +9,7 @@ namespace PredictionWithClustering
         private static int RANK = 7;
         private static int U_RANK = 50;
 
-        private string inputData = @"\input\data.txt";
+        private string inputData = @"/input/data.txt";
         private string currentDirectory = Environment.CurrentDirectory;
 
         public DataLoader() { }
@@ -41,7 +41,7 @@ namespace PredictionWithClustering
 
         public int[] loadDensityClus(int density)
         {
-            string path = this.currentDirectory + "\\densities\\";
+            string path = this.currentDirectory + "/densities/";
             string[] input = File.ReadAllLines(path + "densityClus_" + density + ".txt");
 
             int[] density_new = new int[input.Length];
@@ -55,7 +55,7 @@ namespace PredictionWithClustering
 
         public int[] loadDensityCf(int density)
         {
-            string path = this.currentDirectory + "\\densities\\";
+            string path = this.currentDirectory + "/densities/";
             string[] input = File.ReadAllLines(path + "densityCf_" + density + ".txt");
 
             int[] density_new = new int[input.Length];

@@ -13,7 +13,7 @@ namespace PredictionWithClustering
 
         public void savaAtSpecifcDensity(Boolean lucsLoadIntensity, Boolean cfLoadIntensity, int density, double[] rmse)
         {
-            TextWriter tw = new StreamWriter(currentDirectory + "\\output\\SpecificDensity.txt", true);
+            TextWriter tw = new StreamWriter(currentDirectory + "/output/SpecificDensity.txt", true);
             tw.WriteLine();
             tw.WriteLine("Clus LoadIntensity = " + (lucsLoadIntensity ? "TRUE" : "FALSE"));
             tw.WriteLine("CF LoadIntensity = " + (cfLoadIntensity ? "TRUE" : "FALSE"));
@@ -26,14 +26,14 @@ namespace PredictionWithClustering
 
         public void saveDensity(String[] denClus, String[] denCf, int density)
         {
-            String path = (currentDirectory + "\\densities\\");
+            String path = (currentDirectory + "/densities/");
             System.IO.File.WriteAllLines(path + "densityClus_" + density + ".txt", denClus);
             System.IO.File.WriteAllLines(path + "densityCf_" + density + ".txt", denCf);
         }
 
         public void writeEvaluateDensityImpact(Boolean lucsLoadIntensity, Boolean cfLoadIntensity, double[][] mae, double[][] rmse)
         {
-            TextWriter tw = new StreamWriter(currentDirectory + "\\output\\DensityImpact.txt", true);
+            TextWriter tw = new StreamWriter(currentDirectory + "/output/DensityImpact.txt", true);
             tw.WriteLine();
             tw.WriteLine("Clus LoadIntensity = " + (lucsLoadIntensity ? "TRUE" : "FALSE"));
             tw.WriteLine("CF LoadIntensity = " + (cfLoadIntensity ? "TRUE" : "FALSE"));
@@ -48,7 +48,7 @@ namespace PredictionWithClustering
 
         public void writeEvaluateNCImpact(Boolean lucsLoadIntensity, Boolean cfLoadIntensity, int start, int end, int step, int density, double[][] mae, double[][] rmse)
         {
-            TextWriter tw = new StreamWriter(currentDirectory + "\\output\\NCImpact.txt", true);
+            TextWriter tw = new StreamWriter(currentDirectory + "/output/NCImpact.txt", true);
             tw.WriteLine();
             tw.WriteLine("Clus LoadIntensity = " + (lucsLoadIntensity ? "TRUE" : "FALSE"));
             tw.WriteLine("CF LoadIntensity = " + (cfLoadIntensity ? "TRUE" : "FALSE"));
@@ -67,7 +67,7 @@ namespace PredictionWithClustering
 
         public void writeEvaluateTimeDensityImpact(Boolean lucsLoadIntensity, Boolean cfLoadIntensity, double[][] timeVals)
         {
-            TextWriter tw = new StreamWriter(currentDirectory + "\\output\\DensityImpactTime.txt", true);
+            TextWriter tw = new StreamWriter(currentDirectory + "/output/DensityImpactTime.txt", true);
             tw.WriteLine();
             tw.WriteLine("Clus LoadIntensity = " + (lucsLoadIntensity ? "TRUE" : "FALSE"));
             tw.WriteLine("CF LoadIntensity = " + (cfLoadIntensity ? "TRUE" : "FALSE"));
@@ -78,7 +78,7 @@ namespace PredictionWithClustering
 
         public void writeEvaluateTimeNCImpact(Boolean lucsLoadIntensity, Boolean cfLoadIntensity, int start, int end, int step, int density, double[][] timeVals)
         {
-            TextWriter tw = new StreamWriter(currentDirectory + "\\output\\NCImpactTime.txt", true);
+            TextWriter tw = new StreamWriter(currentDirectory + "/output/NCImpactTime.txt", true);
             tw.WriteLine();
             tw.WriteLine("Clus LoadIntensity = " + (lucsLoadIntensity ? "TRUE" : "FALSE"));
             tw.WriteLine("CF LoadIntensity = " + (cfLoadIntensity ? "TRUE" : "FALSE"));
@@ -93,7 +93,7 @@ namespace PredictionWithClustering
 
         public void exportTable(double[,,] table, String type, String density)
         {
-            String path = currentDirectory + "\\tables\\" + type + "\\" + type + "_den" + density + ".txt";
+            String path = currentDirectory + "/tables/" + type + "/" + type + "_den" + density + ".txt";
             TextWriter tw = new StreamWriter(path);
             for (int i = 0; i < RANK; i++)
             {
@@ -116,7 +116,7 @@ namespace PredictionWithClustering
 
         public void writeClusteringEvaluation(int repeat, double[][] values)
         {
-            TextWriter tw = new StreamWriter(currentDirectory + "\\output\\ClusterringAccuracy.txt", true);
+            TextWriter tw = new StreamWriter(currentDirectory + "/output/ClusterringAccuracy.txt", true);
             tw.WriteLine("Repeat = " + repeat);
             foreach (String line in getWolframOutputClustering(values))
                 tw.WriteLine(line);
