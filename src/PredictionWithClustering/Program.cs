@@ -6,8 +6,6 @@ namespace PredictionWithClustering
 {
     class Program
     {
-        private static String[] JOBS = { "prepare0", "entire1", "density0", "accuracy1", "clusters4" };
-
         public static int Main(String[] args)
         {
             List<String> words = new List<String>(args);
@@ -17,9 +15,18 @@ namespace PredictionWithClustering
             Boolean numbers = true;
             for (int i = 0; i < n.Length; i++)
                 numbers &= int.TryParse(words[i + 1], out n[i]);
+            Evaluator evaluator = new Evaluator(clusLoadIntensity, cfLoadIntensity);
+            Action job = null;
             // a job is its command and how many numbers it takes
-            String job = (words.Count > 0 ? words[0] : "") + n.Length;
-            if (!numbers || Array.IndexOf(JOBS, job) < 0)
+            switch ((words.Count > 0 ? words[0] : "") + n.Length)
+            {
+                case "prepare0": job = evaluator.prepareDensities; break;
+                case "entire1": job = () => evaluator.evaluateEntireTables(n[0]); break;
+                case "density0": job = evaluator.evaluateDensityImpact; break;
+                case "accuracy1": job = () => evaluator.evaluateClusteringAccuracy(n[0]); break;
+                case "clusters4": job = () => evaluator.evaluateNumberOfClusters(n[0], n[1], n[2], n[3]); break;
+            }
+            if (!numbers || job == null)
             {
                 Console.Error.WriteLine("usage: prepare | entire D | density | accuracy R | clusters D START END STEP"
                     + " [--no-clus-load-intensity] [--cf-load-intensity]");
@@ -27,15 +34,7 @@ namespace PredictionWithClustering
             }
             foreach (String folder in new String[] { "densities", "output", "tables/real", "tables/hybrid", "tables/ipcc", "tables/upcc", "tables/clus" })
                 Directory.CreateDirectory(folder);
-            Evaluator evaluator = new Evaluator(clusLoadIntensity, cfLoadIntensity);
-            switch (job)
-            {
-                case "prepare0": evaluator.prepareDensities(); break;
-                case "entire1": evaluator.evaluateEntireTables(n[0]); break;
-                case "density0": evaluator.evaluateDensityImpact(); break;
-                case "accuracy1": evaluator.evaluateClusteringAccuracy(n[0]); break;
-                case "clusters4": evaluator.evaluateNumberOfClusters(n[0], n[1], n[2], n[3]); break;
-            }
+            job();
             return 0;
         }
     }
