@@ -26,9 +26,10 @@ namespace PredictionWithClustering.Tests
             return path;
         }
 
-        // the numbers of a Wolfram line "<name><k> = {v1, v2, ...};"
-        public static double[] Values(String line)
+        // the numbers of the Wolfram line "<series> = {v1, v2, ...};" among the lines
+        public static double[] Values(String[] lines, String series)
         {
+            String line = lines.Single(l => l.StartsWith(series + " = "));
             String list = line.Substring(line.IndexOf('{') + 1).TrimEnd('}', ';');
             return list.Split(", ").Select(v => double.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
         }
@@ -71,7 +72,7 @@ namespace PredictionWithClustering.Tests
             String[] lines = File.ReadAllLines("output/DensityImpact.txt");
             foreach (String name in new String[] { "mae", "rmse" })
                 for (int k = 1; k <= 4; k++)
-                    Assert.All(WorkingDirectory.Values(lines.Single(l => l.StartsWith(name + k + " = "))), v => Assert.InRange(v, 0.001, 0.4));
+                    Assert.All(WorkingDirectory.Values(lines, name + k), v => Assert.InRange(v, 0.001, 0.4));
             Assert.Equal(3, File.ReadAllLines("output/DensityImpactTime.txt").Count(l => l.StartsWith("time")));
             Assert.Equal(File.ReadAllText("input/data.txt"), File.ReadAllText("tables/real/real_den.txt"));
             String[] hybrid = File.ReadAllLines("tables/hybrid/hybrid_den5.txt")[3].Split('\t');
@@ -88,7 +89,7 @@ namespace PredictionWithClustering.Tests
             Assert.Equal(0, Program.Main(new String[] { "accuracy", "1" }));
             String[] lines = File.ReadAllLines("output/ClusterringAccuracy.txt");
             Assert.Equal("Repeat = 1", lines[0]);
-            double[][] errors = Enumerable.Range(1, 5).Select(k => WorkingDirectory.Values(lines[k])).ToArray();
+            double[][] errors = Enumerable.Range(1, 5).Select(k => WorkingDirectory.Values(lines, "error" + k)).ToArray();
             // every misplaced service is at one distance from its class
             for (int d = 0; d < 10; d++)
                 Assert.Equal(errors[0][d], errors[1][d] + errors[2][d] + errors[3][d] + errors[4][d], 1e-9);
@@ -102,7 +103,7 @@ namespace PredictionWithClustering.Tests
             String[] lines = File.ReadAllLines("output/NCImpact.txt");
             Assert.Contains("Start cluster = 2", lines);
             for (int k = 1; k <= 4; k++)
-                Assert.All(new String[] { "mae", "rmse" }, name => Assert.Equal(3, WorkingDirectory.Values(lines.Single(l => l.StartsWith(name + k + " = "))).Length));
+                Assert.All(new String[] { "mae", "rmse" }, name => Assert.Equal(3, WorkingDirectory.Values(lines, name + k).Length));
         }
 
         [Theory]
