@@ -8,22 +8,22 @@ using Xunit;
 
 namespace PredictionWithClustering.Tests
 {
-    // A working directory that holds a copy of input/data.txt, with the density masks prepared once by the prepare job.
-    public class PreparedDirectory
+    // A temporary working directory that holds a copy of input/data.txt, removed when disposed.
+    public class WorkingDirectory : IDisposable
     {
-        public String Path = WorkingDirectory.Create();
-        public int PrepareExitCode = Program.Main(new String[] { "prepare" });
-    }
+        public String Path = Directory.CreateTempSubdirectory().FullName;
 
-    static class WorkingDirectory
-    {
-        public static String Create()
+        public WorkingDirectory()
         {
-            String path = Directory.CreateTempSubdirectory().FullName;
-            Directory.CreateDirectory(path + "/input");
-            File.Copy(AppContext.BaseDirectory + "input/data.txt", path + "/input/data.txt");
-            Environment.CurrentDirectory = path;
-            return path;
+            Directory.CreateDirectory(Path + "/input");
+            File.Copy(AppContext.BaseDirectory + "input/data.txt", Path + "/input/data.txt");
+            Environment.CurrentDirectory = Path;
+        }
+
+        public void Dispose()
+        {
+            Environment.CurrentDirectory = AppContext.BaseDirectory;
+            Directory.Delete(Path, true);
         }
 
         // the numbers of the Wolfram line "<series> = {v1, v2, ...};" among the lines
@@ -32,6 +32,17 @@ namespace PredictionWithClustering.Tests
             String line = lines.Single(l => l.StartsWith(series + " = "));
             String list = line.Substring(line.IndexOf('{') + 1).TrimEnd('}', ';');
             return list.Split(", ").Select(v => double.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+        }
+    }
+
+    // A working directory whose density masks the prepare job has written once, for the jobs that read them.
+    public class PreparedDirectory : WorkingDirectory
+    {
+        public int PrepareExitCode;
+
+        public PreparedDirectory()
+        {
+            PrepareExitCode = Program.Main(new String[] { "prepare" });
         }
     }
 
@@ -111,9 +122,11 @@ namespace PredictionWithClustering.Tests
         [InlineData("entire", "twenty")]
         public void WrongCommandRunsNothing(params String[] args)
         {
-            Environment.CurrentDirectory = WorkingDirectory.Create();
-            Assert.Equal(1, Program.Main(args));
-            Assert.False(Directory.Exists("output"));
+            using (new WorkingDirectory())
+            {
+                Assert.Equal(1, Program.Main(args));
+                Assert.False(Directory.Exists("output"));
+            }
         }
     }
 }

@@ -92,11 +92,13 @@ namespace PredictionWithClustering.Tests
         [Fact]
         public void WritesEachSeriesAsAWolframLine()
         {
-            WorkingDirectory.Create();
-            Directory.CreateDirectory("output");
-            new DataWritter().writeEvaluateTimeDensityImpact(true, false, new double[][] { new double[] { 1, 2.5 }, new double[] { 0.25, 3 } });
-            Assert.Equal(new String[] { "", "Clus LoadIntensity = TRUE", "CF LoadIntensity = FALSE", "time1 = {1, 2.5};", "time2 = {0.25, 3};" },
-                File.ReadAllLines("output/DensityImpactTime.txt"));
+            using (new WorkingDirectory())
+            {
+                Directory.CreateDirectory("output");
+                new DataWritter().writeEvaluateTimeDensityImpact(true, false, new double[][] { new double[] { 1, 2.5 }, new double[] { 0.25, 3 } });
+                Assert.Equal(new String[] { "", "Clus LoadIntensity = TRUE", "CF LoadIntensity = FALSE", "time1 = {1, 2.5};", "time2 = {0.25, 3};" },
+                    File.ReadAllLines("output/DensityImpactTime.txt"));
+            }
         }
     }
 }
