@@ -203,10 +203,10 @@ namespace PredictionWithClustering
                 for (int i = 0; i < items.Count; i++)
                 {
                     min = 10000000;
+                    index = ((Item)items[i]).Cluster;
+                    double minPoint1 = Distance(((Item)items[i]), ((Item)centres[index]));
                     for (int j = 0; j < centres.Count; j++)
                     {
-                        index = ((Item)items[i]).Cluster;
-                        double minPoint1 = Distance(((Item)items[i]), ((Item)centres[index]));
                         temp = Distance(((Item)items[i]), ((Item)centres[j]));
                         if (temp < minPoint1 && temp < min)
                         {

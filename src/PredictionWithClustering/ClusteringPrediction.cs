@@ -33,7 +33,7 @@ namespace PredictionWithClustering
         {
             if (!maskClustering[u, l, sc, sl])
             {
-                return clusteredData[userClusters.getClusterIdForItem(u), l, serviceClusters.getClusterIdForItem(sl * RANK + sc)];
+                return clusteredData[userClusters.getClusterIdForItem(u), loadIntensity ? l : 0, serviceClusters.getClusterIdForItem(sl * RANK + sc)];
             }
             else
             {
@@ -186,10 +186,10 @@ namespace PredictionWithClustering
             serviceClusters = new Clustering(serviceVectors, 0, loadIntensity, clustersServices);
             userClusters = new Clustering(userVectors, 0, loadIntensity, numberOfClusters);
 
-            for (int cu = 0; cu < userClusters.clusters.Count; cu++)
+            foreach (int cu in userClusters.clusters.Keys)
             {
                 ArrayList users = userClusters.getItemsInCluster(cu);
-                for (int cs = 0; cs < serviceClusters.clusters.Count; cs++)
+                foreach (int cs in serviceClusters.clusters.Keys)
                 {
                     ArrayList services = serviceClusters.getItemsInCluster(cs);
 

@@ -11,7 +11,7 @@ namespace PredictionWithClustering
             String[] result = new String[values.Length];
             for (int k = 0; k < values.Length; k++)
                 result[k] = name + (k + 1) + " = {"
-                    + String.Join(", ", Array.ConvertAll(values[k], v => v.ToString(CultureInfo.InvariantCulture))) + "};";
+                    + String.Join(", ", Array.ConvertAll(values[k], v => v.ToString(CultureInfo.InvariantCulture).Replace("E", "*^"))) + "};";
             return result;
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.IO;
 using Xunit;
 
@@ -87,6 +88,35 @@ namespace PredictionWithClustering.Tests
         }
     }
 
+    public class ClusteringTests
+    {
+        [Fact]
+        public void ItemsMoveToTheirNearestCentre()
+        {
+            // centres 0 (item 0) and 10 (item 6); item 1 joins the second, which the items at 20 then pull away from it
+            ArrayList vectors = new ArrayList();
+            foreach (double v in new double[] { 0, 5.5, 20, 20, 20, 20, 10 })
+                vectors.Add(new double[] { v });
+            Assert.Equal(0, new Clustering(vectors, 0, false, 2).getClusterIdForItem(1));
+        }
+
+        [Fact]
+        public void EqualUsersGetTheirValueAtEveryLoadWithoutLoadIntensity()
+        {
+            // even users measure 0.5 everywhere, odd ones 0.9; the rounded means of equal vectors leave some of the 7 clusters empty
+            double[,,,] source = new double[50, 7, 7, 7];
+            bool[,,,] mask = new bool[50, 7, 7, 7];
+            for (int u = 0; u < 50; u++)
+                for (int l = 0; l < 7; l++)
+                    for (int s = 0; s < 49; s++)
+                    {
+                        source[u, l, s / 7, s % 7] = u % 2 == 0 ? 0.5 : 0.9;
+                        mask[u, l, s / 7, s % 7] = u != 0 || s != 5;
+                    }
+            Assert.Equal(0.5, new ClusteringPrediction(source, mask, false, 7).predictionInPoint(0, 3, 0, 5), 1e-9);
+        }
+    }
+
     public class DataWritterTests
     {
         [Fact]
@@ -95,8 +125,8 @@ namespace PredictionWithClustering.Tests
             using (new WorkingDirectory())
             {
                 Directory.CreateDirectory("output");
-                new DataWritter().writeEvaluateTimeDensityImpact(true, false, new double[][] { new double[] { 1, 2.5 }, new double[] { 0.25, 3 } });
-                Assert.Equal(new String[] { "", "Clus LoadIntensity = TRUE", "CF LoadIntensity = FALSE", "time1 = {1, 2.5};", "time2 = {0.25, 3};" },
+                new DataWritter().writeEvaluateTimeDensityImpact(true, false, new double[][] { new double[] { 1, 2.5 }, new double[] { 0.25, 0.00001 } });
+                Assert.Equal(new String[] { "", "Clus LoadIntensity = TRUE", "CF LoadIntensity = FALSE", "time1 = {1, 2.5};", "time2 = {0.25, 1*^-05};" },
                     File.ReadAllLines("output/DensityImpactTime.txt"));
             }
         }
