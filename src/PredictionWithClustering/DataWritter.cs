@@ -11,11 +11,11 @@ namespace PredictionWithClustering
         
         public DataWritter(){}
 
-        public void savaAtSpecifcDensity(Boolean lucsLoadIntensity, Boolean cfLoadIntensity, int density, double[] rmse)
+        public void savaAtSpecifcDensity(Boolean clusLoadIntensity, Boolean cfLoadIntensity, int density, double[] rmse)
         {
             TextWriter tw = new StreamWriter(currentDirectory + "/output/SpecificDensity.txt", true);
             tw.WriteLine();
-            tw.WriteLine("Clus LoadIntensity = " + (lucsLoadIntensity ? "TRUE" : "FALSE"));
+            tw.WriteLine("Clus LoadIntensity = " + (clusLoadIntensity ? "TRUE" : "FALSE"));
             tw.WriteLine("CF LoadIntensity = " + (cfLoadIntensity ? "TRUE" : "FALSE"));
             tw.WriteLine("Density = " + density);
             tw.WriteLine("RMSE Values");
@@ -31,11 +31,11 @@ namespace PredictionWithClustering
             System.IO.File.WriteAllLines(path + "densityCf_" + density + ".txt", denCf);
         }
 
-        public void writeEvaluateDensityImpact(Boolean lucsLoadIntensity, Boolean cfLoadIntensity, double[][] mae, double[][] rmse)
+        public void writeEvaluateDensityImpact(Boolean clusLoadIntensity, Boolean cfLoadIntensity, double[][] mae, double[][] rmse)
         {
             TextWriter tw = new StreamWriter(currentDirectory + "/output/DensityImpact.txt", true);
             tw.WriteLine();
-            tw.WriteLine("Clus LoadIntensity = " + (lucsLoadIntensity ? "TRUE" : "FALSE"));
+            tw.WriteLine("Clus LoadIntensity = " + (clusLoadIntensity ? "TRUE" : "FALSE"));
             tw.WriteLine("CF LoadIntensity = " + (cfLoadIntensity ? "TRUE" : "FALSE"));
             tw.WriteLine("MAE Values");
             foreach(String line in getWolframOutput(mae, "mae"))
@@ -46,11 +46,11 @@ namespace PredictionWithClustering
             tw.Close();
         }
 
-        public void writeEvaluateNCImpact(Boolean lucsLoadIntensity, Boolean cfLoadIntensity, int start, int end, int step, int density, double[][] mae, double[][] rmse)
+        public void writeEvaluateNCImpact(Boolean clusLoadIntensity, Boolean cfLoadIntensity, int start, int end, int step, int density, double[][] mae, double[][] rmse)
         {
             TextWriter tw = new StreamWriter(currentDirectory + "/output/NCImpact.txt", true);
             tw.WriteLine();
-            tw.WriteLine("Clus LoadIntensity = " + (lucsLoadIntensity ? "TRUE" : "FALSE"));
+            tw.WriteLine("Clus LoadIntensity = " + (clusLoadIntensity ? "TRUE" : "FALSE"));
             tw.WriteLine("CF LoadIntensity = " + (cfLoadIntensity ? "TRUE" : "FALSE"));
             tw.WriteLine("Start cluster = " + start);
             tw.WriteLine("End cluster = " + end);
@@ -65,22 +65,22 @@ namespace PredictionWithClustering
             tw.Close();
         }
 
-        public void writeEvaluateTimeDensityImpact(Boolean lucsLoadIntensity, Boolean cfLoadIntensity, double[][] timeVals)
+        public void writeEvaluateTimeDensityImpact(Boolean clusLoadIntensity, Boolean cfLoadIntensity, double[][] timeVals)
         {
             TextWriter tw = new StreamWriter(currentDirectory + "/output/DensityImpactTime.txt", true);
             tw.WriteLine();
-            tw.WriteLine("Clus LoadIntensity = " + (lucsLoadIntensity ? "TRUE" : "FALSE"));
+            tw.WriteLine("Clus LoadIntensity = " + (clusLoadIntensity ? "TRUE" : "FALSE"));
             tw.WriteLine("CF LoadIntensity = " + (cfLoadIntensity ? "TRUE" : "FALSE"));
             foreach (String line in getWolframOutputTime(timeVals, "time"))
                 tw.WriteLine(line);
             tw.Close();
         }
 
-        public void writeEvaluateTimeNCImpact(Boolean lucsLoadIntensity, Boolean cfLoadIntensity, int start, int end, int step, int density, double[][] timeVals)
+        public void writeEvaluateTimeNCImpact(Boolean clusLoadIntensity, Boolean cfLoadIntensity, int start, int end, int step, int density, double[][] timeVals)
         {
             TextWriter tw = new StreamWriter(currentDirectory + "/output/NCImpactTime.txt", true);
             tw.WriteLine();
-            tw.WriteLine("Clus LoadIntensity = " + (lucsLoadIntensity ? "TRUE" : "FALSE"));
+            tw.WriteLine("Clus LoadIntensity = " + (clusLoadIntensity ? "TRUE" : "FALSE"));
             tw.WriteLine("CF LoadIntensity = " + (cfLoadIntensity ? "TRUE" : "FALSE"));
             tw.WriteLine("Start cluster = " + start);
             tw.WriteLine("End cluster = " + end);

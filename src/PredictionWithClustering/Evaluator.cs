@@ -13,26 +13,26 @@ namespace PredictionWithClustering
         public int status = 0;
         private int currentDensity;
         private Boolean cfLoadIntensity = false;
-        private ArrayList lucsDensity = new ArrayList();
+        private ArrayList clusDensity = new ArrayList();
         private ArrayList cfDensity = new ArrayList();
         private ArrayList testingSet = new ArrayList();
         private ArrayList missingParam = new ArrayList();
         
-        private Boolean lucsLoadIntensity = true;
+        private Boolean clusLoadIntensity = true;
         
         private int numberOfClusters = 7;
 
         
         private double[,,,] statisticsReal = new double[U_RANK, RANK, RANK, RANK];
         private double[,,] statisticsCf = new double[U_RANK, RANK, RANK * RANK];
-        private Boolean[,,,] maskLucs = new Boolean[U_RANK, RANK, RANK, RANK];
+        private Boolean[,,,] maskClus = new Boolean[U_RANK, RANK, RANK, RANK];
         private Boolean[,,] maskCf = new Boolean[U_RANK, RANK, RANK * RANK];
 
         
         public Evaluator() { }
         public Evaluator(Boolean clusLoadIntensity, Boolean cfLoadIntensity)
         {
-            this.lucsLoadIntensity = clusLoadIntensity;
+            this.clusLoadIntensity = clusLoadIntensity;
             this.cfLoadIntensity = cfLoadIntensity;
         }
 
@@ -50,14 +50,14 @@ namespace PredictionWithClustering
         public void evaluateEntireTables(int density)
         {
             dl = new DataLoader();
-            statisticsReal = dl.loadData(lucsLoadIntensity);
+            statisticsReal = dl.loadData(clusLoadIntensity);
             createStatisticsCf();
             int den = density;
             loadDensity(den);
             GenericPrediction gpHybrid = new HybridPrediction(statisticsCf, maskCf, statisticsReal, cfLoadIntensity);
             GenericPrediction gpIpcc = new iPCCPrediction(statisticsCf, maskCf, statisticsReal, cfLoadIntensity);
             GenericPrediction gpUpcc = new uPCCPrediction(statisticsCf, maskCf, statisticsReal, cfLoadIntensity);
-            GenericPrediction gpClus = new ClusteringPrediction(statisticsReal, maskLucs, true, numberOfClusters);
+            GenericPrediction gpClus = new ClusteringPrediction(statisticsReal, maskClus, true, numberOfClusters);
             double[,,] real = this.getRealTable();
             double[,,] predictedClus = gpClus.calculatePredictions();
             double[,,] predictedHybrid = gpHybrid.calculatePredictions();
@@ -82,7 +82,7 @@ namespace PredictionWithClustering
             Console.WriteLine(rmseUpcc);
             Console.WriteLine(rmseClus);
             dw = new DataWritter();
-            dw.savaAtSpecifcDensity(lucsLoadIntensity, cfLoadIntensity, density, new double[] { rmseClus, rmseHybrid, rmseIpcc, rmseUpcc });
+            dw.savaAtSpecifcDensity(clusLoadIntensity, cfLoadIntensity, density, new double[] { rmseClus, rmseHybrid, rmseIpcc, rmseUpcc });
         }
 
         public void evaluateDensityImpact()
@@ -99,11 +99,11 @@ namespace PredictionWithClustering
             double[] hybridTime = new double[10];
             double[] ipccTime = new double[10];
             dl = new DataLoader();
-            statisticsReal = dl.loadData(lucsLoadIntensity);
+            statisticsReal = dl.loadData(clusLoadIntensity);
             createStatisticsCf();
             generateAll();
             DataWritter dw = new DataWritter();
-            if (lucsLoadIntensity)
+            if (clusLoadIntensity)
                 dw.exportTable(this.getRealTable(), "real", "");
             Stopwatch sw = new Stopwatch();
             for (int den = 5; den < 51; den += 5)
@@ -114,7 +114,7 @@ namespace PredictionWithClustering
                 GenericPrediction gpUpcc = new uPCCPrediction(statisticsCf, maskCf, statisticsReal, cfLoadIntensity);
                 sw.Reset();
                 sw.Start();
-                GenericPrediction gpClus = new ClusteringPrediction(statisticsReal, maskLucs, true, numberOfClusters);
+                GenericPrediction gpClus = new ClusteringPrediction(statisticsReal, maskClus, true, numberOfClusters);
                 sw.Stop();
                 clusTime[den / 5 - 1] = sw.ElapsedMilliseconds;
                 sw.Reset();
@@ -133,7 +133,7 @@ namespace PredictionWithClustering
                 ipccMAE[den / 5 - 1] = gpIpcc.calculateMAE(testingSet);
                 upccMAE[den / 5 - 1] = gpUpcc.calculateMAE(testingSet);
                 clusMAE[den / 5 - 1] = gpClus.calculateMAE(testingSet);
-                if (lucsLoadIntensity)
+                if (clusLoadIntensity)
                 {
                     dw.exportTable(gpHybrid.calculatePredictions(), "hybrid", den.ToString());
                     dw.exportTable(gpIpcc.calculatePredictions(), "ipcc", den.ToString());
@@ -142,15 +142,15 @@ namespace PredictionWithClustering
                 }
                 Console.WriteLine("Current density = " + den);
             }
-            dw.writeEvaluateDensityImpact(lucsLoadIntensity, cfLoadIntensity, new double[][] { clusMAE, hybridMAE, ipccMAE, upccMAE },
+            dw.writeEvaluateDensityImpact(clusLoadIntensity, cfLoadIntensity, new double[][] { clusMAE, hybridMAE, ipccMAE, upccMAE },
                 new double[][] { clusRMSE, hybridRMSE, ipccRMSE, upccRMSE });
-            dw.writeEvaluateTimeDensityImpact(lucsLoadIntensity, cfLoadIntensity, new double[][] { clusTime, hybridTime, ipccTime });
+            dw.writeEvaluateTimeDensityImpact(clusLoadIntensity, cfLoadIntensity, new double[][] { clusTime, hybridTime, ipccTime });
         }
 
         public void evaluateClusteringAccuracy(int repeat)
         {
             dl = new DataLoader();
-            statisticsReal = dl.loadData(lucsLoadIntensity);
+            statisticsReal = dl.loadData(clusLoadIntensity);
             double[] accError = new double[10];
             double[] distError1 = new double[10];
             double[] distError2 = new double[10];
@@ -161,7 +161,7 @@ namespace PredictionWithClustering
                 for (int den = 5; den < 51; den += 5)
                 {
                     this.setDensity(den);
-                    GenericPrediction gpClus = new ClusteringPrediction(statisticsReal, maskLucs, true, numberOfClusters);
+                    GenericPrediction gpClus = new ClusteringPrediction(statisticsReal, maskClus, true, numberOfClusters);
                     for (int wsFirst = 0; wsFirst < RANK * RANK; wsFirst++)
                     {
                         int firstClass = wsFirst / RANK;
@@ -212,7 +212,7 @@ namespace PredictionWithClustering
             double[] hybridTime = new double[numberOfI];
             double[] ipccTime = new double[numberOfI];
             dl = new DataLoader();
-            statisticsReal = dl.loadData(lucsLoadIntensity);
+            statisticsReal = dl.loadData(clusLoadIntensity);
             createStatisticsCf();
             generateAll();
             DataWritter dw = new DataWritter();
@@ -236,7 +236,7 @@ namespace PredictionWithClustering
             for (int i = start; i <= end; i += step)
             {
                 sw.Start();
-                GenericPrediction gpClus = new ClusteringPrediction(statisticsReal, maskLucs, true, i);
+                GenericPrediction gpClus = new ClusteringPrediction(statisticsReal, maskClus, true, i);
                 sw.Stop();
                 clusTime[i / step - cutter] = sw.ElapsedMilliseconds;
                 hybridRMSE[i / step - cutter] = hybridRMSETmp;
@@ -257,22 +257,22 @@ namespace PredictionWithClustering
                 
                 Console.WriteLine("Current number of clusters = " + i);
             }
-            dw.writeEvaluateNCImpact(lucsLoadIntensity, cfLoadIntensity, start, end, step, density,
+            dw.writeEvaluateNCImpact(clusLoadIntensity, cfLoadIntensity, start, end, step, density,
                 new double[][] { clusMAE, hybridMAE, ipccMAE, upccMAE }, new double[][] { clusRMSE, hybridRMSE, ipccRMSE, upccRMSE });
-            dw.writeEvaluateTimeNCImpact(lucsLoadIntensity, cfLoadIntensity, start, end, step, density, new double[][] { clusTime, hybridTime, ipccTime });
+            dw.writeEvaluateTimeNCImpact(clusLoadIntensity, cfLoadIntensity, start, end, step, density, new double[][] { clusTime, hybridTime, ipccTime });
         }
 
         private void saveDensity()
         {
             dw = new DataWritter();
-            dw.saveDensity(toArray(lucsDensity), toArray(cfDensity), currentDensity);
+            dw.saveDensity(toArray(clusDensity), toArray(cfDensity), currentDensity);
         }
 
         private void loadDensity(int d)
         {
             this.clearDensity();
             dl = new DataLoader();            
-            lucsDensity.AddRange(dl.loadDensityClus(d));
+            clusDensity.AddRange(dl.loadDensityClus(d));
             cfDensity.AddRange(dl.loadDensityCf(d));
             currentDensity = d;
             updateMaskFields();
@@ -281,25 +281,25 @@ namespace PredictionWithClustering
         private void setDensity(int d)
         {
             int maxCf = (d * U_RANK * RANK * RANK) / 100;
-            int maxLucs = (d * U_RANK * RANK * RANK * RANK) / 100;
+            int maxClus = (d * U_RANK * RANK * RANK * RANK) / 100;
             Random r = new Random();
             if (d < currentDensity)
             {
-                while(lucsDensity.Count > maxLucs || cfDensity.Count > maxCf)
+                while(clusDensity.Count > maxClus || cfDensity.Count > maxCf)
                 {
                     int tmp = r.Next(0, U_RANK * RANK * RANK * RANK);
-                    if (lucsDensity.Contains(tmp) && lucsDensity.Count > maxLucs)
-                        lucsDensity.Remove(tmp);
+                    if (clusDensity.Contains(tmp) && clusDensity.Count > maxClus)
+                        clusDensity.Remove(tmp);
                     if (cfDensity.Contains(tmp) && cfDensity.Count > maxCf)
                         cfDensity.Remove(tmp);
                 }
             }
             else
-                while (lucsDensity.Count < maxLucs || cfDensity.Count < maxCf)
+                while (clusDensity.Count < maxClus || cfDensity.Count < maxCf)
                 {
                     int tmp = r.Next(0, U_RANK * RANK * RANK * RANK);
-                    if (!lucsDensity.Contains(tmp) && lucsDensity.Count < maxLucs)
-                        lucsDensity.Add(tmp);
+                    if (!clusDensity.Contains(tmp) && clusDensity.Count < maxClus)
+                        clusDensity.Add(tmp);
                     if (!cfDensity.Contains(tmp) && tmp < U_RANK * RANK * RANK - 1 && cfDensity.Count < maxCf)
                         cfDensity.Add(tmp);
                 }
@@ -309,7 +309,7 @@ namespace PredictionWithClustering
 
         private void clearDensity()
         {
-            lucsDensity.Clear();
+            clusDensity.Clear();
             cfDensity.Clear();
             updateMaskFields();
         }
@@ -324,8 +324,8 @@ namespace PredictionWithClustering
                     for (int j = 0; j < RANK; j++)
                         for (int l = 0; l < RANK; l++)
                         {
-                            Boolean tmp = lucsDensity.Contains(u * RANK * RANK * RANK + i * RANK * RANK + j * RANK + l) || lucsDensity.Count == 0;
-                            maskLucs[u, i, j, l] = tmp;
+                            Boolean tmp = clusDensity.Contains(u * RANK * RANK * RANK + i * RANK * RANK + j * RANK + l) || clusDensity.Count == 0;
+                            maskClus[u, i, j, l] = tmp;
                             if (cfLoadIntensity)
                                 maskCf[u, i, j * RANK + l] = tmp;
                         }
@@ -353,7 +353,7 @@ namespace PredictionWithClustering
             int s1 = s / RANK;
             int s2 = s - s1 * RANK;
 
-            for (int i = 0; i < RANK && (lucsLoadIntensity || i < 1); i++)
+            for (int i = 0; i < RANK && (clusLoadIntensity || i < 1); i++)
             {
                 sum += statisticsReal[u, i, s1, s2];
                 check++;
@@ -395,7 +395,7 @@ namespace PredictionWithClustering
             for (int u = 0; u < U_RANK; u++)
                 for (int i = 0; i < RANK; i++)
                     for (int j = 0; j < RANK; j++)
-                        for (int l = 0; l < RANK && (lucsLoadIntensity || l < 1); l++)
+                        for (int l = 0; l < RANK && (clusLoadIntensity || l < 1); l++)
                                 testingSet.Add((u * RANK * RANK * RANK) + (l * RANK * RANK) + (i * RANK) + j);
         }
 
