@@ -16,7 +16,7 @@ namespace PredictionWithClustering
 
         public Hashtable clusters = new Hashtable();
 
-        public Clustering(ArrayList ses, int perc, bool loadIntensity, int numberOfClusters)
+        public Clustering(ArrayList vectors, int perc, bool loadIntensity, int numberOfClusters)
         {
             this.loadIntensity = loadIntensity;
             this.numberOfClusters = numberOfClusters;
@@ -26,11 +26,11 @@ namespace PredictionWithClustering
             if (perc != 0)
             {
                 analyzeNonCenters = true;
-                int counter = (int)perc * (ses.Count - numberOfClusters) / 100;
+                int counter = (int)perc * (vectors.Count - numberOfClusters) / 100;
                 Random random = new Random();
                 while (counter > 0)
                 {
-                    int value = random.Next(numberOfClusters, ses.Count);
+                    int value = random.Next(numberOfClusters, vectors.Count);
                     if (!indexes.Contains(value))
                     {
                         indexes.Add(value);
@@ -39,7 +39,7 @@ namespace PredictionWithClustering
                 }
             }
 
-            ArrayList itemsAvailable = getItems(ses);
+            ArrayList itemsAvailable = getItems(vectors);
 
             determineCentroids();
 
@@ -181,10 +181,10 @@ namespace PredictionWithClustering
                     ii = (Item)items[i];
                     if (cents[ii.Cluster] == null)
                     {
-                        Item temper = new Item();
-                        temper.Coords = loadIntensity ? new double[7] : new double[1];
-                        temper.Count = 0;
-                        cents[ii.Cluster] = temper;
+                        Item sum = new Item();
+                        sum.Coords = loadIntensity ? new double[7] : new double[1];
+                        sum.Count = 0;
+                        cents[ii.Cluster] = sum;
                     }
                     for (int j = 0; j < ii.Coords.Length; j++)
                         ((Item)(cents[ii.Cluster])).Coords[j] += ii.Coords[j];

@@ -366,10 +366,10 @@ namespace PredictionWithClustering
         private String[] toArray(ArrayList l)
         {
             String[] result = new String[l.Count];
-            int[] serverArray = (int[])l.ToArray(typeof(int));
-            for(int i = 0; i < serverArray.Length; i++)
+            int[] indexes = (int[])l.ToArray(typeof(int));
+            for(int i = 0; i < indexes.Length; i++)
             {
-                String s = serverArray[i].ToString();
+                String s = indexes[i].ToString();
                 result[i] = s;
             }
             return result;

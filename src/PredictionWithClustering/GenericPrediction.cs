@@ -81,12 +81,12 @@ namespace PredictionWithClustering
             return indexs;
         }
 
-        protected int[] convertToIndexes(int random)
+        protected int[] convertToIndexes(int number)
         {
             int[] result = new int[4];
 
-            result[0] = random / (RANK * RANK * RANK);
-            int rest = random - result[0] * RANK * RANK * RANK;
+            result[0] = number / (RANK * RANK * RANK);
+            int rest = number - result[0] * RANK * RANK * RANK;
 
             result[1] = rest / (RANK * RANK);
             rest -= result[1] * RANK * RANK;
