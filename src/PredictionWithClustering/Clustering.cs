@@ -26,7 +26,7 @@ namespace PredictionWithClustering
             if (perc != 0)
             {
                 analyzeNonCenters = true;
-                int counter = (int)perc * (vectors.Count - numberOfClusters) / 100;
+                int counter = perc * (vectors.Count - numberOfClusters) / 100;
                 Random random = new Random();
                 while (counter > 0)
                 {
@@ -51,9 +51,7 @@ namespace PredictionWithClustering
                 _i.Cluster = indexC;
 
                 // centers
-                Item _j = new Item(_i);
-
-                centres.Add(_j);
+                centres.Add(new Item(_i));
                 items.Add(_i);
 
                 indexC++;
@@ -133,12 +131,10 @@ namespace PredictionWithClustering
             for (int i = 0; i < s.Count; i++)
             {
                 Item item = new Item();
-                {
-                    item.Coords = (double[])s[i];
-                    item.ItemId = i;
-                    result.Add(item);
-                    item.LoadIntensity = loadIntensity;
-                }
+                item.Coords = (double[])s[i];
+                item.ItemId = i;
+                result.Add(item);
+                item.LoadIntensity = loadIntensity;
             }
             return result;
         }
@@ -227,9 +223,8 @@ namespace PredictionWithClustering
 
         private double Distance(Item i1, Item i2)
         {
-            int len = i1.Coords.Length;
-            double sum = (double)0;
-            for (int i = 0; i < len; i++)
+            double sum = 0;
+            for (int i = 0; i < i1.Coords.Length; i++)
                 sum += (Math.Pow(i1.Coords[i] - i2.Coords[i], 2));
 
             return (Math.Sqrt(sum));

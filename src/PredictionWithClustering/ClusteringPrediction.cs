@@ -43,9 +43,7 @@ namespace PredictionWithClustering
 
         public override int getClusterForService(int serviceId)
         {
-            int result = -1;
-            result = serviceClusters.getClusterIdForItem(serviceId);
-            return result;
+            return serviceClusters.getClusterIdForItem(serviceId);
         }
 
         public override double calculateMAE(ArrayList testingSet)
@@ -132,7 +130,7 @@ namespace PredictionWithClustering
                         somma += statisticsReal[u, load, sc, sl];
                         noTimes++;
                     }
-                vector[load] = noTimes != 0 ? somma / noTimes : (double)0.5;
+                vector[load] = noTimes != 0 ? somma / noTimes : 0.5;
             }
 
             return vector;
@@ -169,7 +167,7 @@ namespace PredictionWithClustering
                         noTimes++;
                     }
                 }
-                vector[load] = noTimes != 0 ? somma / noTimes : (double)0.5;
+                vector[load] = noTimes != 0 ? somma / noTimes : 0.5;
             }
 
             return vector;

@@ -52,8 +52,7 @@ namespace PredictionWithClustering
             dl = new DataLoader();
             statisticsReal = dl.loadData(clusLoadIntensity);
             createStatisticsCf();
-            int den = density;
-            loadDensity(den);
+            loadDensity(density);
             GenericPrediction gpHybrid = new HybridPrediction(statisticsCf, maskCf, statisticsReal, cfLoadIntensity);
             GenericPrediction gpIpcc = new iPCCPrediction(statisticsCf, maskCf, statisticsReal, cfLoadIntensity);
             GenericPrediction gpUpcc = new uPCCPrediction(statisticsCf, maskCf, statisticsReal, cfLoadIntensity);
@@ -369,8 +368,7 @@ namespace PredictionWithClustering
             int[] indexes = (int[])l.ToArray(typeof(int));
             for(int i = 0; i < indexes.Length; i++)
             {
-                String s = indexes[i].ToString();
-                result[i] = s;
+                result[i] = indexes[i].ToString();
             }
             return result;
         }

@@ -192,7 +192,6 @@ namespace PredictionWithClustering
 
         protected double averageServiceAvailability(int service, int load, double[,,] source, bool[,,] mask)
         {
-            double average = (double)0;
             int counter = 0;
             double sum = 0;
 
@@ -204,11 +203,9 @@ namespace PredictionWithClustering
                 }
 
             if (counter == 0)
-                return average;
+                return 0;
 
-            average = sum / counter;
-
-            return average;
+            return sum / counter;
         }
 
         protected double calculateUsersImpact(int currentUser, int service, int load, double[,,] source, bool[,,] mask)
@@ -216,7 +213,7 @@ namespace PredictionWithClustering
             if (mask[currentUser, load, service])
                 return source[currentUser, load, service];
 
-            double up = (double)0;
+            double up = 0;
             double[] similarity = new double[U_RANK];
             double sum = 0;
 
@@ -285,7 +282,6 @@ namespace PredictionWithClustering
 
         protected double averageUserAvailability(int user, int load, double[,,] source, bool[,,] mask)
         {
-            double average = (double)0;
             int counter = 0;
             double sum = 0;
 
@@ -296,11 +292,9 @@ namespace PredictionWithClustering
                     counter++;
                 }
             if (counter == 0)
-                return average;
+                return 0;
 
-            average = sum / counter;
-
-            return average;
+            return sum / counter;
         }
 
         public override double calculateMAE(ArrayList testingSet)
