@@ -17,7 +17,7 @@ namespace PredictionWithClustering
 
         private double[, ,] clusteredData;
 
-        private int numberOfClusters = 7;
+        private int numberOfClusters = RANK;
 
         public ClusteringPrediction(double[, ,, ] source, bool[,,,] mask, bool loadIntensity, int numberOfClusters)
         {

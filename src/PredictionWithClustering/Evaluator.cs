@@ -20,7 +20,7 @@ namespace PredictionWithClustering
         
         private Boolean clusLoadIntensity = true;
         
-        private int numberOfClusters = 7;
+        private int numberOfClusters = RANK;
 
         
         private double[,,,] statisticsReal = new double[U_RANK, RANK, RANK, RANK];
