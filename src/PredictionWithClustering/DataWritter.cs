@@ -11,7 +11,7 @@ namespace PredictionWithClustering
         
         public DataWritter(){}
 
-        public void savaAtSpecifcDensity(Boolean clusLoadIntensity, Boolean cfLoadIntensity, int density, double[] rmse)
+        public void saveAtSpecificDensity(Boolean clusLoadIntensity, Boolean cfLoadIntensity, int density, double[] rmse)
         {
             TextWriter tw = new StreamWriter(currentDirectory + "/output/SpecificDensity.txt", true);
             tw.WriteLine();

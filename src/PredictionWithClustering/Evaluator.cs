@@ -81,7 +81,7 @@ namespace PredictionWithClustering
             Console.WriteLine(rmseUpcc);
             Console.WriteLine(rmseClus);
             dw = new DataWritter();
-            dw.savaAtSpecifcDensity(clusLoadIntensity, cfLoadIntensity, density, new double[] { rmseClus, rmseHybrid, rmseIpcc, rmseUpcc });
+            dw.saveAtSpecificDensity(clusLoadIntensity, cfLoadIntensity, density, new double[] { rmseClus, rmseHybrid, rmseIpcc, rmseUpcc });
         }
 
         public void evaluateDensityImpact()
